@@ -33,9 +33,12 @@ public class ListenerCollection : CollectionBase, IEnumerable<BaseListener>
     public BaseListener this[int index]
     {
         get { return (BaseListener)InnerList[index]; }
-        // This setter writes straight to InnerList, so the new listener's owner is not set and the
-        // old one keeps its owner.
-        set { InnerList[index] = value; }
+        set
+        {
+            ((BaseListener)InnerList[index]).SetOwner(null);
+            value.SetOwner(_owner);
+            InnerList[index] = value;
+        }
     }
 
         #endregion Properties 

@@ -40,7 +40,7 @@ public class WebClientExceptionEvent : WebBaseEvent
     #region Methods
 
     /// <summary>
-    /// Lines are written in a fixed order; empty Type, Message, StackTrace and Referrer print
+    /// Lines are written in a fixed order; empty Type, Description, StackTrace and Referrer print
     /// "n/a", while the other fields print as they are.
     /// </summary>
     public override void FormatCustomEventDetails(WebEventFormatter formatter)
@@ -75,12 +75,11 @@ public class WebClientExceptionEvent : WebBaseEvent
                 CultureInfo.CurrentCulture,
                 "Type: {0}",
                 GetNotAvailableIfEmpty(_exception.Type)));
-        // The line is labelled Description, but its value comes from Message.
         formatter.AppendLine(
             string.Format(
                 CultureInfo.CurrentCulture,
                 "Description: {0}",
-                GetNotAvailableIfEmpty(_exception.Message)));
+                GetNotAvailableIfEmpty(_exception.Description)));
         formatter.AppendLine(
             string.Format(
                 CultureInfo.CurrentCulture,

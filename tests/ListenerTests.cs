@@ -39,6 +39,7 @@ public class ListenerTests
         ExceptionManager manager = new ExceptionManager();
         OwnerProbe added = new OwnerProbe();
         OwnerProbe inserted = new OwnerProbe();
+        OwnerProbe replacement = new OwnerProbe();
 
         manager.Listeners.Add(added);
         manager.Listeners.Insert(0, inserted);
@@ -46,9 +47,13 @@ public class ListenerTests
         Assert.Same(manager, inserted.Manager);
         Assert.Same(inserted, manager.Listeners[0]);
 
+        manager.Listeners[0] = replacement;
+        Assert.Same(manager, replacement.Manager);
+        Assert.Null(inserted.Manager);
+
         manager.Listeners.Remove(added);
         Assert.Null(added.Manager);
-        Assert.Equal(new BaseListener[] { inserted }, manager.Listeners);
+        Assert.Equal(new BaseListener[] { replacement }, manager.Listeners);
 
         Assert.Throws<ArgumentException>(() => manager.Listeners.Add(null));
         Assert.Throws<ArgumentException>(() => manager.Listeners.Insert(0, null));
