@@ -17,7 +17,7 @@ public class ListenerTests
 
     private class PageManager : ExceptionManager
     {
-        public void PreRender()
+        public void RaisePreRender()
         {
             OnPreRender(EventArgs.Empty);
         }
@@ -30,7 +30,7 @@ public class ListenerTests
         PageManager manager = new PageManager();
         page.Controls.Add(manager);
 
-        Assert.Equal("ScriptManager required on the page.", Assert.Throws<InvalidOperationException>(() => manager.PreRender()).Message);
+        Assert.Equal("ScriptManager required on the page.", Assert.Throws<InvalidOperationException>(() => manager.RaisePreRender()).Message);
     }
 
     [Fact]
