@@ -109,7 +109,7 @@ public class ListenerCollection : CollectionBase, IEnumerable<BaseListener>
     {
         foreach(BaseListener item in InnerList)
         {
-            yield return (BaseListener)item;
+            yield return item;
         }
     }
 
