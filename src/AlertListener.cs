@@ -24,12 +24,10 @@ public class AlertListener : BaseListener
         {
             // Built from GetType(), so a subclass must define a client class with its own full
             // name.
-            string script = string.Format(
+            return string.Format(
                 CultureInfo.CurrentCulture,
                 @"Ajax.Logging.ExceptionManager.getInstance().addListener(new {0}());",
                 GetType().FullName);
-
-            return script;
         }
     }
 

@@ -60,13 +60,11 @@ public class PanelListener : BaseListener
             // The client type name is the server type's full name, so the script class must share
             // namespace and name. For example, a panel with ClientID "ctl00_Log" gives "new
             // Ajax.Logging.PanelListener('<br/>', 'ctl00_Log')".
-            string script = string.Format(
+            return string.Format(
                 CultureInfo.CurrentCulture,
                 @"Ajax.Logging.ExceptionManager.getInstance().addListener(new {0}('<br/>', '{1}'));",
                 this.GetType().FullName,
                 panel.ClientID);
-
-            return script;
         }
     }
 

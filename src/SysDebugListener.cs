@@ -24,12 +24,10 @@ public class SysDebugListener : BaseListener
         {
             // The script is built from GetType(), so a subclass registers its own client type
             // name.
-            string script = string.Format(
+            return string.Format(
                 CultureInfo.CurrentCulture,
                 @"Ajax.Logging.ExceptionManager.getInstance().addListener(new {0}());",
                 GetType().FullName);
-
-            return script;
         }
     }
 

@@ -38,11 +38,8 @@ public class WebEventLogProvider : ExceptionLogProvider
 
     public override void Log(ExceptionInfo exception)
     {
-        WebClientExceptionEvent clientException =
-            new WebClientExceptionEvent(this, exception);
-
         // Where the event ends up is set by the healthMonitoring rules, not by this class.
-        clientException.Raise();
+        new WebClientExceptionEvent(this, exception).Raise();
     }
 
     #endregion Methods

@@ -117,15 +117,12 @@ namespace Ajax.Logging
 					throw new InvalidOperationException("ServiceMethod must be specified.");
 				}
 
-				string generatedScript;
-
 				// The server type's full name doubles as the client constructor name, so the
 				// client script must define Ajax.Logging.WebServiceListener under the same
 				// namespace. ResolveClientUrl turns an app-relative path such as "~/Log.asmx" into
 				// one the browser can use. The interval is written as a bare number, e.g. "...,
 				// 'LogError', 10000));".
-				generatedScript = String.Format(CultureInfo.CurrentCulture, "Ajax.Logging.ExceptionManager.getInstance().addListener(new {0}('', '{1}', '{2}', {3}));", GetType().FullName, Owner.Page.ResolveClientUrl(ServicePath), ServiceMethod, LogInterval.ToString(CultureInfo.CurrentCulture));
-				return generatedScript;
+				return String.Format(CultureInfo.CurrentCulture, "Ajax.Logging.ExceptionManager.getInstance().addListener(new {0}('', '{1}', '{2}', {3}));", GetType().FullName, Owner.Page.ResolveClientUrl(ServicePath), ServiceMethod, LogInterval.ToString(CultureInfo.CurrentCulture));
 			}
 		}
 
