@@ -28,17 +28,17 @@ public class ExceptionLogService : WebService
             // The user and request details are read once and stamped on every error in the batch.
             string userName = Context.User.Identity.Name;
             bool isAuthenticated = Context.User.Identity.IsAuthenticated;
-            HttpRequest context = Context.Request;
-            string ipAddress = context.UserHostAddress;
-            string dns = context.UserHostName;
-            string userAgent = context.UserAgent;
+            HttpRequest request = Context.Request;
+            string ipAddress = request.UserHostAddress;
+            string dns = request.UserHostName;
+            string userAgent = request.UserAgent;
             // The time is taken in UTC, so one batch shares a single timestamp.
             DateTime serverTime = DateTime.UtcNow;
 
             Dictionary<string, string> cookies = new Dictionary<string,string>();
-            foreach (string cookieName in context.Cookies)
+            foreach (string cookieName in request.Cookies)
             {
-                HttpCookie cookie = context.Cookies[cookieName];
+                HttpCookie cookie = request.Cookies[cookieName];
                 // Keyed by cookie name, so a repeated name keeps the last value.
                 cookies[cookie.Name] = cookie.Value;
             }
